@@ -1,0 +1,191 @@
+namespace PasarelaSigno.ServiceDispatcher {
+    using System;
+    using System.Diagnostics;
+    using System.Xml.Serialization;
+    using System.Xml;
+    using System.Web.Services.Protocols;
+    using System.Web.Services;
+    
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.42")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Web.Services.WebServiceBindingAttribute(Name="ServiceDispatcherSoapBinding", Namespace="http://inti.notariado.org/XML")]
+    public class ServiceDispatcherService : System.Web.Services.Protocols.SoapHttpClientProtocol {
+        
+        private SERVICE_DISPATCHER sERVICE_DISPATCHERValueField;
+        
+        private System.Threading.SendOrPostCallback processOperationCompleted;
+        
+        private bool useDefaultCredentialsSetExplicitly;
+
+        /// <remarks/>
+        public ServiceDispatcherService() {
+            this.Url = global::PasarelaSigno.Properties.Settings.Default.SignoGate_ServiceDispatcher_ServiceDispatcherService;
+            if ((this.IsLocalFileSystemWebService(this.Url) == true)) {
+                this.UseDefaultCredentials = true;
+                this.useDefaultCredentialsSetExplicitly = false;
+            }
+            else {
+                this.useDefaultCredentialsSetExplicitly = true;
+            }
+        }
+        
+        /// <remarks/>
+        public SERVICE_DISPATCHER SERVICE_DISPATCHERValue {
+            get {
+                return this.sERVICE_DISPATCHERValueField;
+            }
+            set {
+                this.sERVICE_DISPATCHERValueField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public new string Url {
+            get {
+                return base.Url;
+            }
+            set {
+                if ((((this.IsLocalFileSystemWebService(base.Url) == true) 
+                            && (this.useDefaultCredentialsSetExplicitly == false)) 
+                            && (this.IsLocalFileSystemWebService(value) == false))) {
+                    base.UseDefaultCredentials = false;
+                }
+                base.Url = value;
+            }
+        }
+        
+        /// <remarks/>
+        public new bool UseDefaultCredentials {
+            get {
+                return base.UseDefaultCredentials;
+            }
+            set {
+                base.UseDefaultCredentials = value;
+                this.useDefaultCredentialsSetExplicitly = true;
+            }
+        }
+        
+        /// <remarks/>
+        public event processCompletedEventHandler processCompleted;
+
+        /// <remarks/>
+        [System.Web.Services.Protocols.SoapHeaderAttribute("SERVICE_DISPATCHERValue")]
+        [System.Web.Services.Protocols.SoapDocumentMethodAttribute("", Use=System.Web.Services.Description.SoapBindingUse.Literal, ParameterStyle=System.Web.Services.Protocols.SoapParameterStyle.Bare)]
+        [return: System.Xml.Serialization.XmlElementAttribute("SERVICE_DISPATCHER_RESPONSE", Namespace="http://inti.notariado.org/XML")]
+        public System.Xml.XmlElement process([System.Xml.Serialization.XmlElementAttribute(Namespace="http://inti.notariado.org/XML")] System.Xml.XmlElement SERVICE_DISPATCHER_REQUEST, [System.Xml.Serialization.XmlElementAttribute(Namespace="http://inti.notariado.org/XML")] SERVICE_DISPATCHER SERVICE_DISPATCHER) {
+            object[] results = this.Invoke("process", new object[] {
+                        SERVICE_DISPATCHER_REQUEST,
+                        SERVICE_DISPATCHER});
+            return ((System.Xml.XmlElement)(results[0]));
+        }
+        
+        /// <remarks/>
+        public void processAsync(System.Xml.XmlElement SERVICE_DISPATCHER_REQUEST, SERVICE_DISPATCHER SERVICE_DISPATCHER) {
+            this.processAsync(SERVICE_DISPATCHER_REQUEST, SERVICE_DISPATCHER, null);
+        }
+        
+        /// <remarks/>
+        public void processAsync(System.Xml.XmlElement SERVICE_DISPATCHER_REQUEST, SERVICE_DISPATCHER SERVICE_DISPATCHER, object userState) {
+            if ((this.processOperationCompleted == null)) {
+                this.processOperationCompleted = new System.Threading.SendOrPostCallback(this.OnprocessOperationCompleted);
+            }
+            this.InvokeAsync("process", new object[] {
+                        SERVICE_DISPATCHER_REQUEST,
+                        SERVICE_DISPATCHER}, this.processOperationCompleted, userState);
+        }
+        
+        private void OnprocessOperationCompleted(object arg) {
+            if ((this.processCompleted != null)) {
+                System.Web.Services.Protocols.InvokeCompletedEventArgs invokeArgs = ((System.Web.Services.Protocols.InvokeCompletedEventArgs)(arg));
+                this.processCompleted(this, new processCompletedEventArgs(invokeArgs.Results, invokeArgs.Error, invokeArgs.Cancelled, invokeArgs.UserState));
+            }
+        }
+        
+        /// <remarks/>
+        public new void CancelAsync(object userState) {
+            base.CancelAsync(userState);
+        }
+        
+        private bool IsLocalFileSystemWebService(string url) {
+            if (((url == null) 
+                        || (url == string.Empty))) {
+                return false;
+            }
+            System.Uri wsUri = new System.Uri(url);
+            if (((wsUri.Port >= 1024) 
+                        && (string.Compare(wsUri.Host, "localHost", System.StringComparison.OrdinalIgnoreCase) == 0))) {
+                return true;
+            }
+            return false;
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://inti.notariado.org/XML")]
+    public class GENERADORType {
+        
+        private string nOMBRE_PROVEEDORField;
+        
+        private string nOMBRE_APLICACIONField;
+        
+        private string vERSION_APLICACIONField;
+        
+        /// <remarks/>
+        public string NOMBRE_PROVEEDOR {
+            get {
+                return this.nOMBRE_PROVEEDORField;
+            }
+            set {
+                this.nOMBRE_PROVEEDORField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string NOMBRE_APLICACION {
+            get {
+                return this.nOMBRE_APLICACIONField;
+            }
+            set {
+                this.nOMBRE_APLICACIONField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string VERSION_APLICACION {
+            get {
+                return this.vERSION_APLICACIONField;
+            }
+            set {
+                this.vERSION_APLICACIONField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "2.0.50727.42")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
+    public class processCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
+        private object[] results;
+        
+        internal processCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
+                base(exception, cancelled, userState) {
+            this.results = results;
+        }
+        
+        /// <remarks/>
+        public System.Xml.XmlElement Result {
+            get {
+                this.RaiseExceptionIfNecessary();
+                return ((System.Xml.XmlElement)(this.results[0]));
+            }
+        }
+    }
+}
