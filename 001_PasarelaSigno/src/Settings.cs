@@ -121,7 +121,7 @@ namespace PasarelaSigno
                 string xpathQuery = string.Format(LogFileNameXPath, CodigoCatastro);
                 this.GetNode(xpathQuery).InnerText = value;
                 // Also applied to the logger so the new file is used immediately.
-                Logger.LogFileName = value;
+                Logger.Path = value;
             }
         }
         public Logger.Levels LogLevel

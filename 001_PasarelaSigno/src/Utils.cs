@@ -16,58 +16,6 @@ using System.Security.Cryptography;
 using PasarelaSigno.Log;
 using System.Security.Authentication;
 using System.Net.Security;
-namespace PasarelaSigno
-{ 
-        /// <summary>
-        /// Interfaz para definir las funciones que expondrán como pantalla
-        /// 
-        /// </summary>
-        [ComVisible(true)]
-        [Guid("ED0FEDCB-AAEA-40e4-91E3-57ECE3644532")]
-        public interface IPasarelaSigno
-        {
-
-            [DispId(1)]
-            string Run(string source);
-
-            /// NUEVA FUNCIONALIDAD
-            [DispId(2)]
-            string Init(string iniFileLocation);
-            [DispId(3)]
-            string DoService();
-            [DispId(4)]
-            string GetXmlResponse();
-
-            [DispId(5)]
-            void SetAplicacion(string application);
-
-            [DispId(6)]
-            void SetCodigoNotario(string cuv);
-
-            [DispId(7)]
-            void SetDocumentos(string[] documentos);
-
-            [DispId(8)]
-            void SetEmisor(string issuer);
-
-            [DispId(9)]
-            void SetIdServicio(string id);
-
-            [DispId(10)]
-            void SetProveedor(string provider);
-
-            [DispId(11)]
-            void SetVersionAplicacion(string applicationVersion);
-
-
-
-            [DispId(12)]
-            string SetXmlFile(string path);
-            [DispId(13)]
-            string SetXmlString(string contents);
-        }
-}
-
 namespace PasarelaSigno.PlaTON
 {
     /// <remarks/>
@@ -84,14 +32,6 @@ namespace PasarelaSigno.PlaTON
         NOTARIA,
     }
 
-    /// <remarks/>
-    [GeneratedCodeAttribute("System.Web.Services", "2.0.50727.42")]
-    public delegate void processCompletedEventHandler(object sender, processCompletedEventArgs e);
-
-
-    /// <remarks/>
-    [GeneratedCodeAttribute("System.Web.Services", "2.0.50727.42")]
-    public delegate void processwaCompletedEventHandler(object sender, processwaCompletedEventArgs e);
 }
 
 namespace PasarelaSigno.ServiceDispatcher

@@ -245,7 +245,7 @@ namespace PasarelaSigno.Proxies
             Logger.LogDebug("RECEP set: " + dispatcherData.RECEP);
 
             PlaTON.ServiceDispatcher dispatcher = new PlaTON.ServiceDispatcher();
-            dispatcher.Url = "http://" + ServiceSettings.PlatonIP + GetProxyParameter("server");
+            dispatcher.Url = "http://" + ServiceSettings.PlatonIp + GetProxyParameter("server");
             Logger.LogDebug("URL Server: " + dispatcher.Url);
             dispatcher.SERVICE_DISPATCHERValue = dispatcherData;
 #if (DEBUG)

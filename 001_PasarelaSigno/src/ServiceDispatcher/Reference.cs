@@ -31,62 +31,6 @@ namespace PasarelaSigno.ServiceDispatcher {
         }
     }
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "4.0.30319.225")]
-    [System.SerializableAttribute()]
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.ComponentModel.DesignerCategoryAttribute("code")]
-    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://services.example/XML")]
-    public class GENERADORType : object, System.ComponentModel.INotifyPropertyChanged {
-        
-        private string nOMBRE_PROVEEDORField;
-        
-        private string nOMBRE_APLICACIONField;
-        
-        private string vERSION_APLICACIONField;
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=0)]
-        public string NOMBRE_PROVEEDOR {
-            get {
-                return this.nOMBRE_PROVEEDORField;
-            }
-            set {
-                this.nOMBRE_PROVEEDORField = value;
-                this.RaisePropertyChanged("NOMBRE_PROVEEDOR");
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=1)]
-        public string NOMBRE_APLICACION {
-            get {
-                return this.nOMBRE_APLICACIONField;
-            }
-            set {
-                this.nOMBRE_APLICACIONField = value;
-                this.RaisePropertyChanged("NOMBRE_APLICACION");
-            }
-        }
-        
-        [System.Xml.Serialization.XmlElementAttribute(Order=2)]
-        public string VERSION_APLICACION {
-            get {
-                return this.vERSION_APLICACIONField;
-            }
-            set {
-                this.vERSION_APLICACIONField = value;
-                this.RaisePropertyChanged("VERSION_APLICACION");
-            }
-        }
-        
-        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
-        
-        protected void RaisePropertyChanged(string propertyName) {
-            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
-            if ((propertyChanged != null)) {
-                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
-            }
-        }
-    }
-    
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]

@@ -128,6 +128,100 @@ namespace PasarelaSigno.ServiceDispatcher {
     [System.SerializableAttribute()]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
+    [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
+    [System.Xml.Serialization.XmlRootAttribute(Namespace="http://inti.notariado.org/XML", IsNullable=false)]
+    public class SERVICE_DISPATCHER : System.Web.Services.Protocols.SoapHeader {
+        
+        private System.DateTime tIMESTAMPField;
+        
+        private sbyte tIPO_MSJField;
+        
+        private string eMISORField;
+        
+        private string rECEPField;
+        
+        private string cUVField;
+        
+        private string sERVICIOField;
+        
+        private GENERADORType gENERADORField;
+        
+        /// <remarks/>
+        public System.DateTime TIMESTAMP {
+            get {
+                return this.tIMESTAMPField;
+            }
+            set {
+                this.tIMESTAMPField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public sbyte TIPO_MSJ {
+            get {
+                return this.tIPO_MSJField;
+            }
+            set {
+                this.tIPO_MSJField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string EMISOR {
+            get {
+                return this.eMISORField;
+            }
+            set {
+                this.eMISORField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string RECEP {
+            get {
+                return this.rECEPField;
+            }
+            set {
+                this.rECEPField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string CUV {
+            get {
+                return this.cUVField;
+            }
+            set {
+                this.cUVField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public string SERVICIO {
+            get {
+                return this.sERVICIOField;
+            }
+            set {
+                this.sERVICIOField = value;
+            }
+        }
+        
+        /// <remarks/>
+        public GENERADORType GENERADOR {
+            get {
+                return this.gENERADORField;
+            }
+            set {
+                this.gENERADORField = value;
+            }
+        }
+    }
+    
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Xml", "2.0.50727.42")]
+    [System.SerializableAttribute()]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://inti.notariado.org/XML")]
     public class GENERADORType {
         

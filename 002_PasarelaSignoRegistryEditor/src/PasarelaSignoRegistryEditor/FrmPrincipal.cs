@@ -257,7 +257,7 @@ namespace PasarelaSignoRegistryEditor
 
             // 413 − 358 = 55 pixels more height uncovers the edit fields below the tree;
             // OcultarMant restores 358.
-            Form.ActiveForm.Height = 413;
+            this.Height = 413;
 
             // The tree is locked so SelectedNode stays the node cmdGuardar_Click edits.
             tvRegistry.Enabled = false;
@@ -279,7 +279,7 @@ namespace PasarelaSignoRegistryEditor
 
             cmdGenerarXML.Visible = true;
             cmdRefresh.Visible = true;
-            Form.ActiveForm.Height = 358;
+            this.Height = 358;
 
             tvRegistry.Enabled = true;
             btInit.Visible = true;
