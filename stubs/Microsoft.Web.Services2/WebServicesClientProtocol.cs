@@ -55,6 +55,8 @@ namespace Microsoft.Web.Services2
             string action = (request.Headers["SOAPAction"] ?? string.Empty).Trim('"');
             byte[] envelope = Encoding.UTF8.GetBytes(PrepareEnvelope(written, action).OuterXml);
 
+            if (RequestSoapContext.Attachments.Count > 0)
+                request.ContentType = DimeMessage.ContentType;
             using (Stream body = request.GetRequestStream())
             {
                 if (RequestSoapContext.Attachments.Count == 0)
@@ -63,7 +65,6 @@ namespace Microsoft.Web.Services2
                 }
                 else
                 {
-                    request.ContentType = DimeMessage.ContentType;
                     var records = new List<DimeRecord>();
                     records.Add(new DimeRecord { TypeFormat = DimeMessage.UriTypeFormat, Type = DimeMessage.EnvelopeType, Id = "uuid:" + Guid.NewGuid(), Data = envelope });
                     foreach (DimeAttachment attachment in RequestSoapContext.Attachments)
