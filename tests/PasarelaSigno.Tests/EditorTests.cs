@@ -100,11 +100,6 @@ namespace PasarelaSigno.Tests
             }
         }
 
-        private static string Stored(string name)
-        {
-            return (string)Registry.GetValue(Gateway.Key, name, null);
-        }
-
         [Fact]
         public void OpensTheSettingsValueAsATree()
         {
@@ -200,7 +195,7 @@ namespace PasarelaSigno.Tests
                 editor.Field<Button>("cmdGenerarXML").PerformClick();
 
                 Assert.Contains(editor.Messages, m => m.StartsWith("Se ha actualizado la clave del registro correctamente."));
-                Assert.Contains("<config id=\"N0009\">", Stored("Settings"));
+                Assert.Contains("<config id=\"N0009\">", Gateway.Stored("Settings"));
                 Assert.Equal("IndicesLocalApplication", new Settings("N0009").GetProxyId("LOCAL"));
             }
         }
@@ -227,8 +222,8 @@ namespace PasarelaSigno.Tests
             {
                 editor.Field<Button>("btInit").PerformClick();
 
-                Assert.Equal(string.Empty, Stored("TimeStamp"));
-                Assert.Contains("<release>1</release>", Stored("Settings"));
+                Assert.Equal(string.Empty, Gateway.Stored("TimeStamp"));
+                Assert.Contains("<release>1</release>", Gateway.Stored("Settings"));
             }
         }
     }

@@ -68,6 +68,14 @@ namespace PasarelaSigno.Tests
             return XDocument.Parse(xml).Descendants().First(e => e.Name.LocalName == name).Value;
         }
 
+        /// <summary>
+        /// The registry value of this name, or null.
+        /// </summary>
+        public static string Stored(string name)
+        {
+            return (string)Registry.GetValue(Key, name, null);
+        }
+
         public void StopDispatcher()
         {
             dispatcher.Dispose();

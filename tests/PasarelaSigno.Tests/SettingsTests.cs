@@ -17,11 +17,6 @@ namespace PasarelaSigno.Tests
             return service.DoService();
         }
 
-        private static string Stored(string name)
-        {
-            return (string)Registry.GetValue(Gateway.Key, name, null);
-        }
-
         [Fact]
         public void SettingsAreReadPerIssuer()
         {
@@ -43,9 +38,9 @@ namespace PasarelaSigno.Tests
                 Registry.SetValue(Gateway.Key, "URLConfig", "http://127.0.0.1:" + gateway.Port + "/remote.xml");
 
                 Assert.Equal("0", LocalApplication(Gateway.Issuer));
-                Assert.Contains("<config id=\"N0001\">", Stored("Settings"));
-                Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), Stored("TimeStamp"));
-                Assert.Equal("http://127.0.0.1:" + gateway.Port + "/settings.xml", Stored("URLConfig"));
+                Assert.Contains("<config id=\"N0001\">", Gateway.Stored("Settings"));
+                Assert.Equal(DateTime.Now.ToString("yyyyMMdd"), Gateway.Stored("TimeStamp"));
+                Assert.Equal("http://127.0.0.1:" + gateway.Port + "/settings.xml", Gateway.Stored("URLConfig"));
             }
         }
 
@@ -58,14 +53,14 @@ namespace PasarelaSigno.Tests
                 gateway.Write("remote.xml", gateway.ExampleSettings().Replace("<release>1</release>", "<release>2</release>"));
                 Registry.SetValue(Gateway.Key, "URLConfig", url);
                 Assert.Equal("0", LocalApplication(Gateway.Issuer));
-                Assert.Contains("<release>1</release>", Stored("Settings"));
+                Assert.Contains("<release>1</release>", Gateway.Stored("Settings"));
 
                 gateway.StopDispatcher();
                 Registry.SetValue(Gateway.Key, "TimeStamp", string.Empty);
                 Assert.Equal("0", LocalApplication(Gateway.Issuer));
-                Assert.Contains("<release>1</release>", Stored("Settings"));
-                Assert.Equal(string.Empty, Stored("TimeStamp"));
-                Assert.Equal(url, Stored("URLConfig"));
+                Assert.Contains("<release>1</release>", Gateway.Stored("Settings"));
+                Assert.Equal(string.Empty, Gateway.Stored("TimeStamp"));
+                Assert.Equal(url, Gateway.Stored("URLConfig"));
             }
         }
 
