@@ -38,6 +38,6 @@ namespace PasarelaSigno
         {
         }
 
-        protected string FailureReason = "Input is not valid.";
+        protected override string FailureReason => "Input is not valid.";
     }
 }

@@ -17,6 +17,6 @@ namespace PasarelaSigno
         {
         }
 
-        protected string FailureReason = "Service is not recognized.";
+        protected override string FailureReason => "Service is not recognized.";
     }
 }

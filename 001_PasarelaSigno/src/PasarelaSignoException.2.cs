@@ -33,6 +33,7 @@ namespace PasarelaSigno
         /// <param name="exception">The inner exception.</param>
         public PasarelaSignoException(string customMessage, Exception exception) : base(customMessage, exception)
         {
+            CustomMessage = customMessage;
         }
 
         /// <summary>
@@ -50,6 +51,6 @@ namespace PasarelaSigno
         }
 
         protected string CustomMessage;
-        protected string FailureReason = "General PasarelaSigno failure.";
+        protected virtual string FailureReason => "General PasarelaSigno failure.";
     }
 }

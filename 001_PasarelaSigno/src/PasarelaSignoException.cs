@@ -23,7 +23,7 @@ namespace PasarelaSigno
         /// <summary>
         /// Reason text that ToString appends in parentheses.
         /// </summary>
-        protected string FailureReason = "General PasarelaSigno failure.";
+        protected virtual string FailureReason => "General PasarelaSigno failure.";
 
         /// <summary>
         /// Default constructor.
@@ -51,6 +51,7 @@ namespace PasarelaSigno
         public PasarelaSignoException(string customMessage, Exception exception)
             : base(customMessage, exception)
         {
+            CustomMessage = customMessage;
         }
 
         /// <summary>
@@ -81,7 +82,7 @@ namespace PasarelaSigno
     /// </summary>
     public class PasarelaSignoNoInputException : PasarelaSignoException
     {
-        protected string FailureReason = "No input to process.";
+        protected override string FailureReason => "No input to process.";
 
         /// <summary>
         /// Default constructor.
@@ -109,7 +110,7 @@ namespace PasarelaSigno
         /// If this exception escapes GetResponse and reaches DoService, it is returned as legacy
         /// code "-4".
         /// </summary>
-        protected string FailureReason = "Input is not valid.";
+        protected override string FailureReason => "Input is not valid.";
 
         /// <summary>
         /// Default constructor.
@@ -158,7 +159,7 @@ namespace PasarelaSigno
         /// parameterless constructor leaves the framework default message, which names this type
         /// and so contains that text.
         /// </summary>
-        protected string FailureReason = "Service is not recognized.";
+        protected override string FailureReason => "Service is not recognized.";
 
         /// <summary>
         /// Default constructor.

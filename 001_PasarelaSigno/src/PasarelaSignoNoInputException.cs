@@ -17,6 +17,6 @@ namespace PasarelaSigno
         {
         }
 
-        protected string FailureReason = "No input to process.";
+        protected override string FailureReason => "No input to process.";
     }
 }

@@ -4,8 +4,8 @@ using System.Runtime.Serialization;
 namespace PasarelaSigno
 {
 	/// <summary>
-	/// Root of the settings failures. Each subclass declares its own reason field that hides the
-	/// base field rather than feeding the exception message.
+	/// Root of the settings failures. ToString shows the message and the FailureReason of the most
+	/// derived class that overrides it.
 	/// </summary>
 	public class PasarelaWebSettingsException : PasarelaSignoException
 	{
@@ -29,7 +29,7 @@ namespace PasarelaSigno
 
 	public class PasarelaWebInternalSettingsException : PasarelaWebSettingsException
 	{
-		protected string FailureReason = "The setup has failed in the internal phase.";
+		protected override string FailureReason => "The setup has failed in the internal phase.";
 		public PasarelaWebInternalSettingsException() : base()
 		{}
 		public PasarelaWebInternalSettingsException(string customMessage) : base(customMessage)
@@ -39,7 +39,7 @@ namespace PasarelaSigno
 
 	public class PasarelaWebRemoteSettingsException : PasarelaWebSettingsException
 	{
-		protected string FailureReason = "The setup has failed in the remote phase.";
+		protected override string FailureReason => "The setup has failed in the remote phase.";
 		public PasarelaWebRemoteSettingsException() : base()
 		{}
 		public PasarelaWebRemoteSettingsException(string customMessage) : base(customMessage)
@@ -53,7 +53,7 @@ namespace PasarelaSigno
 	/// </summary>
 	public class PasarelaWebLocalSettingsNotFoundException : PasarelaWebLocalSettingsException
 	{
-		protected string FailureReason = "There are no  settings in the registry.";
+		protected override string FailureReason => "There are no  settings in the registry.";
 		public PasarelaWebLocalSettingsNotFoundException() : base()
 		{}
 		public PasarelaWebLocalSettingsNotFoundException(string customMessage) : base(customMessage)
@@ -62,7 +62,7 @@ namespace PasarelaSigno
 	}
 	public class PasarelaSignoUnrecognizableLocalSettingsException : PasarelaWebLocalSettingsException
 	{
-		protected string FailureReason = "The local settings are corrupted.";
+		protected override string FailureReason => "The local settings are corrupted.";
 		public PasarelaSignoUnrecognizableLocalSettingsException() : base()
 		{}
 		public PasarelaSignoUnrecognizableLocalSettingsException(string customMessage) : base(customMessage)

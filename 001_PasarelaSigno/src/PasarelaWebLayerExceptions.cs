@@ -39,7 +39,7 @@ namespace PasarelaSigno
     /// </summary>
     public class PasarelaWebSettingsException : PasarelaSignoException
     {
-        protected string FailureReason = "The setup process has failed.";
+        protected override string FailureReason => "The setup process has failed.";
 
         /// <summary>
         /// Default constructor.
@@ -64,7 +64,7 @@ namespace PasarelaSigno
     /// </summary>
     public class PasarelaWebLocalSettingsException : PasarelaWebSettingsException
     {
-        protected string FailureReason = "The setup has failed in the local phase.";
+        protected override string FailureReason => "The setup has failed in the local phase.";
 
         /// <summary>
         /// Default constructor.
@@ -85,7 +85,7 @@ namespace PasarelaSigno
 
     public class PasarelaWebInternalSettingsException : PasarelaWebSettingsException
     {
-        protected string FailureReason = "The setup has failed in the internal phase.";
+        protected override string FailureReason => "The setup has failed in the internal phase.";
 
         /// <summary>
         /// Default constructor.
@@ -106,7 +106,7 @@ namespace PasarelaSigno
 
     public class PasarelaWebRemoteSettingsException : PasarelaWebSettingsException
     {
-        protected string FailureReason = "The setup has failed in the remote phase.";
+        protected override string FailureReason => "The setup has failed in the remote phase.";
 
         /// <summary>
         /// Default constructor.
@@ -131,7 +131,7 @@ namespace PasarelaSigno
     /// </summary>
     public class PasarelaWebLocalSettingsNotFoundException : PasarelaWebLocalSettingsException
     {
-        protected string FailureReason = "There are no  settings in the registry.";
+        protected override string FailureReason => "There are no  settings in the registry.";
 
         /// <summary>
         /// Default constructor.
@@ -154,7 +154,7 @@ namespace PasarelaSigno
     /// </summary>
     public class PasarelaSignoUnrecognizableLocalSettingsException : PasarelaWebLocalSettingsException
     {
-        protected string FailureReason = "The local settings are corrupted.";
+        protected override string FailureReason => "The local settings are corrupted.";
 
         /// <summary>
         /// Default constructor.

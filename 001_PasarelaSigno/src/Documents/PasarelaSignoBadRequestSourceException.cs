@@ -5,7 +5,7 @@ namespace PasarelaSigno.Documents
     /// </summary>
     public class PasarelaSignoBadRequestSourceException : PasarelaSignoDataDocumentException
     {
-        protected string FailureReason = "The request source is not valid.";
+        protected override string FailureReason => "The request source is not valid.";
 
         public PasarelaSignoBadRequestSourceException()
         {

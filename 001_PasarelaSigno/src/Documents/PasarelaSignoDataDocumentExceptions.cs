@@ -14,7 +14,7 @@ namespace PasarelaSigno.Documents
 	/// </summary>
 	public class PasarelaSignoBadRequestSourceException : PasarelaSignoDataDocumentException
 	{
-		protected string FailureReason = "The request source is not valid.";
+		protected override string FailureReason => "The request source is not valid.";
 		public PasarelaSignoBadRequestSourceException() : base()
 		{}
 		public PasarelaSignoBadRequestSourceException(string customMessage) : base(customMessage)
@@ -26,7 +26,7 @@ namespace PasarelaSigno.Documents
 	/// </summary>
 	public class PasarelaSignoInvalidDataDocumentException : PasarelaSignoDataDocumentException
 	{
-		protected string FailureReason = "The data document does not validate.";
+		protected override string FailureReason => "The data document does not validate.";
 		public PasarelaSignoInvalidDataDocumentException() : base()
 		{}
 		public PasarelaSignoInvalidDataDocumentException(string customMessage) : base(customMessage)
@@ -35,7 +35,7 @@ namespace PasarelaSigno.Documents
 
 	public class PasarelaSignoInvalidAttachmentException : PasarelaSignoDataDocumentException
 	{
-		protected string FailureReason = "The attachment is not valid.";
+		protected override string FailureReason => "The attachment is not valid.";
 		public PasarelaSignoInvalidAttachmentException() : base()
 		{}
 		public PasarelaSignoInvalidAttachmentException(string customMessage) : base(customMessage)

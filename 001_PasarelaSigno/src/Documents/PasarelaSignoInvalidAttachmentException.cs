@@ -5,7 +5,7 @@ namespace PasarelaSigno.Documents
     /// </summary>
     public class PasarelaSignoInvalidAttachmentException : PasarelaSignoDataDocumentException
     {
-        protected string FailureReason = "The attachment is not valid.";
+        protected override string FailureReason => "The attachment is not valid.";
 
         public PasarelaSignoInvalidAttachmentException()
         {

@@ -5,7 +5,7 @@ namespace PasarelaSigno.Documents
     /// </summary>
     public class PasarelaSignoInvalidDataDocumentException : PasarelaSignoDataDocumentException
     {
-        protected string FailureReason = "The data document does not validate.";
+        protected override string FailureReason => "The data document does not validate.";
 
         public PasarelaSignoInvalidDataDocumentException()
         {
