@@ -10,13 +10,17 @@ namespace PasarelaSigno.Proxies
     {
         protected override void ProcessRequest()
         {
-            Process execProcess = new Process();
-            execProcess.StartInfo.FileName = GetProxyParameter("command");
-            execProcess.StartInfo.Arguments = Request.Data;
-            execProcess.StartInfo.CreateNoWindow = true;
-            execProcess.Start();
-            execProcess.WaitForExit();
-            Response.Data = String.Format("{0}", execProcess.ExitCode);
+            using (Process execProcess = new Process())
+            {
+                execProcess.StartInfo.FileName = GetProxyParameter("command");
+                execProcess.StartInfo.Arguments = Request.Data;
+                // CreateNoWindow holds only when the command is not started through the shell.
+                execProcess.StartInfo.UseShellExecute = false;
+                execProcess.StartInfo.CreateNoWindow = true;
+                execProcess.Start();
+                execProcess.WaitForExit();
+                Response.Data = String.Format("{0}", execProcess.ExitCode);
+            }
         }
     }
 }

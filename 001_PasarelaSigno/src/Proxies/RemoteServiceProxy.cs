@@ -18,10 +18,10 @@ namespace PasarelaSigno.Proxies
         private const string Destination = "CGN";
         private const sbyte RequestMessageType = 1;
 
-        public static string DefaultNamespace;
-        public static string NamespacePrefix;
-        public static string CuvXPath;
-        public static string SenderXPath;
+        public string DefaultNamespace;
+        public string NamespacePrefix;
+        public string CuvXPath;
+        public string SenderXPath;
 
         /// <summary>
         /// Sends the request data to the remote service dispatcher and adds its answer to the response.
@@ -49,7 +49,7 @@ namespace PasarelaSigno.Proxies
                 try
                 {
                     dispatcherData.CUV = data.SelectSingleNode(CuvXPath, xmlNsManager).InnerText;
-                    dispatcherData.EMISOR = data.SelectSingleNode(SenderXPath, xmlNsManager).InnerText;
+                    dispatcherData.EMISOR = data.SelectSingleNode(SenderXPath, xmlNsManager)?.InnerText;
                 }
                 catch (NullReferenceException)
                 {
