@@ -16,7 +16,7 @@ namespace PasarelaSigno.Documents
 
         public const string DefaultEncoding = "ISO-8859-1";
 
-        public const string IdNodeXPath = "/attribute::id";
+        public const string IdNodeXPath = "/*/attribute::id";
         public const string BodyNodeXPath = "//sg:body";
         public const string DataNodeXPath = "//sg:body/sg:data";
 
@@ -83,7 +83,11 @@ namespace PasarelaSigno.Documents
             }
             set
             {
-                GetNode(IdNodeXPath).InnerText=value;
+                XmlNode node = GetNode(IdNodeXPath);
+                // The id attribute is created on first use, on the root element.
+                if (node == null)
+                    node = DocumentElement.Attributes.Append(CreateAttribute("id"));
+                node.InnerText=value;
             }
         }
 

@@ -13,7 +13,7 @@ namespace PasarelaSigno.Documents
     {
         public const string SignoGateNamespace = "urn:quavifen:signo:signogate";
         public const string DefaultEncoding = "ISO-8859-1";
-        public const string IdNodeXPath = @"/attribute::id";
+        public const string IdNodeXPath = @"/*/attribute::id";
         public const string BodyNodeXPath = @"//sg:body";
         public const string DataNodeXPath = @"//sg:body/sg:data";
         protected XmlNamespaceManager NamespaceManager;
@@ -22,7 +22,7 @@ namespace PasarelaSigno.Documents
         {
             get
             {
-                return this.Attributes.GetNamedItem("xsi:schemaLocation")?.InnerText;
+                return this.DocumentElement?.Attributes.GetNamedItem("xsi:schemaLocation")?.InnerText;
             }
         }
 
@@ -59,7 +59,11 @@ namespace PasarelaSigno.Documents
 
             set
             {
-                this.GetNode(IdNodeXPath).InnerText = value;
+                XmlNode node = this.GetNode(IdNodeXPath);
+                // The id attribute is created on first use, on the root element.
+                if (node == null)
+                    node = this.DocumentElement.Attributes.Append(this.CreateAttribute("id"));
+                node.InnerText = value;
             }
         }
 

@@ -145,10 +145,10 @@ namespace PasarelaSigno.Documents
             : base()
         {
             Assembly asm = Assembly.GetExecutingAssembly();
-            Stream templateResource = asm.GetManifestResourceStream(TemplateResourceLocation);
-            // Setters need the template's head elements, so a Request built this way has every
-            // node they write to.
-            Load(templateResource);            
+            using (Stream templateResource = asm.GetManifestResourceStream(TemplateResourceLocation))
+                // Setters need the template's head elements, so a Request built this way has
+                // every node they write to.
+                Load(templateResource);
         }
 
         /// <summary>

@@ -184,8 +184,8 @@ namespace PasarelaSigno.Documents
             // The resource name must match the assembly's default namespace plus the Resources
             // folder path. If it does not, the stream is null and Load fails.
             Assembly assembly = Assembly.GetExecutingAssembly();
-            Stream template = assembly.GetManifestResourceStream(TemplateResourceLocation);
-            this.Load(template);
+            using (Stream template = assembly.GetManifestResourceStream(TemplateResourceLocation))
+                this.Load(template);
         }
 
         public Request(string source) : base()

@@ -93,8 +93,8 @@ namespace PasarelaSigno.Documents
             Assembly assembly = Assembly.GetExecutingAssembly();
             // Null if the embedded resource name does not match the default namespace, folder and
             // file name, and Load then fails.
-            Stream resource = assembly.GetManifestResourceStream(TemplateResourceLocation);
-            this.Load(resource);
+            using (Stream resource = assembly.GetManifestResourceStream(TemplateResourceLocation))
+                this.Load(resource);
             // Must follow Load so the template's timestamp node exists to receive the formatted
             // value.
             this.Timestamp = DateTime.Now;

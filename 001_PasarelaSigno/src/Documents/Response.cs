@@ -28,8 +28,8 @@ namespace PasarelaSigno.Documents
         public Response() : base()
         {
             Assembly assembly = Assembly.GetExecutingAssembly();
-            Stream template = assembly.GetManifestResourceStream(TemplateResourceLocation);
-            this.Load(template);
+            using (Stream template = assembly.GetManifestResourceStream(TemplateResourceLocation))
+                this.Load(template);
             // Set after Load so the template's timestamp node already exists when it is written.
             this.Timestamp = DateTime.Now;
         }
