@@ -123,9 +123,9 @@ public class ComInstaller : Installer
         {
             File.Delete(@"C:\RegSave.txt");
         }
-        // DeleteSubKeyTree throws when the key does not exist. The COM and GAC removal steps below
-        // would then not run.
-        Registry.LocalMachine.DeleteSubKeyTree(@"Software\QUAVIFEN\PasarelaSigno");
+        // A key that does not exist is passed over, so the COM and GAC removal steps below still
+        // run.
+        Registry.LocalMachine.DeleteSubKeyTree(@"Software\QUAVIFEN\PasarelaSigno", false);
         RegistrarLibreriasCOM(Accion.DESINSTALAR);
         RegistrarLibreriasGAC(Accion.DESINSTALAR);
     }

@@ -62,14 +62,15 @@ namespace PasarelaSigno
             RegistrarLibreriasCom(Accion.Desinstalar);
             RegistrarLibreriasGac(Accion.Desinstalar);
             // The rule is applied only when the key already exists; no key is created here.
-            if (Registry.CurrentUser.OpenSubKey(@"Software\QUAVIFEN\PasarelaSigno") != null)
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\QUAVIFEN\PasarelaSigno", true))
+            if (key != null)
             {
                 // Builtin Users get query, set-value, create-subkey, enumerate, notify and
                 // read-permission rights. InheritanceFlags.None keeps the rule off subkeys.
                 var sI = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null);
                 var subKeyPermissions = new RegistrySecurity();
                 subKeyPermissions.AddAccessRule(new RegistryAccessRule(sI, RegistryRights.QueryValues | RegistryRights.SetValue | RegistryRights.CreateSubKey | RegistryRights.EnumerateSubKeys | RegistryRights.Notify | RegistryRights.ReadPermissions, InheritanceFlags.None, PropagationFlags.None, AccessControlType.Allow));
-                Registry.CurrentUser.OpenSubKey(@"Software\QUAVIFEN\PasarelaSigno", true).SetAccessControl(subKeyPermissions);
+                key.SetAccessControl(subKeyPermissions);
             }
         }
 
@@ -183,11 +184,13 @@ namespace PasarelaSigno
                     };
 
                     regProc.Start();
-                    // Output is read only after regsvcs exits. Each nonblank line of stdout, then
-                    // of stderr, is logged.
+                    // Both outputs are read while regsvcs runs, so a full pipe cannot block it.
+                    // Each nonblank line of stdout, then of stderr, is logged.
+                    var error = regProc.StandardError.ReadToEndAsync();
+                    string output = regProc.StandardOutput.ReadToEnd();
                     regProc.WaitForExit();
 
-                    foreach (string line in regProc.StandardOutput.ReadToEnd().Split('\n'))
+                    foreach (string line in output.Split('\n'))
                     {
                         if (!string.IsNullOrEmpty(line))
                         {
@@ -195,7 +198,7 @@ namespace PasarelaSigno
                         }
                     }
 
-                    foreach (string line in regProc.StandardError.ReadToEnd().Split('\n'))
+                    foreach (string line in error.Result.Split('\n'))
                     {
                         if (!string.IsNullOrEmpty(line))
                         {

@@ -59,8 +59,8 @@ namespace PasarelaSigno
 
 		#region PROPERTIES.
 		/// <summary>
-		/// When an INI file is set, its values are written into Settings, but the logger is then
-		/// configured from the arguments captured before that write.
+		/// When an INI file is set, its values are written into Settings, and the logger is then
+		/// configured from Settings.
 		/// </summary>
 		private void SetLogSettings(string LogFileName, Logger.Levels LogLevel)
 		{
@@ -87,9 +87,9 @@ namespace PasarelaSigno
 
 				if (Settings.LogFileName != null)
 				{
-					Logger.Path = LogFileName;
+					Logger.Path = Settings.LogFileName;
 				}
-				Logger.Level = LogLevel;
+				Logger.Level = Settings.LogLevel;
 				Logger.LogInfo("PasarelaSigno service is up and running.");
 			}
 			catch (Exception e)
@@ -167,10 +167,13 @@ namespace PasarelaSigno
 			// turning into a "Failed" response.
 			Settings = new Settings(request.Issuer);
 			SetLogSettings(Settings.LogFileName, Settings.LogLevel);
-			// With no Init call _FicheroINI is empty; these setters also throw if the issuer
-			// config lacks the connection nodes.
-			Settings.ConnectionProxy = NativeMethods.GetIniValue(_FicheroINI, "Parameters", "PROXY_SERVER");
-			Settings.ConnectionTimeout = NativeMethods.GetIniValue(_FicheroINI, "Parameters", "CONNECTOR_TIMEOUT");
+			// With no Init call _FicheroINI is empty and the issuer's own values stay; these setters
+			// throw if the issuer config lacks the connection nodes.
+			if (!string.IsNullOrEmpty(_FicheroINI))
+			{
+				Settings.ConnectionProxy = NativeMethods.GetIniValue(_FicheroINI, "Parameters", "PROXY_SERVER");
+				Settings.ConnectionTimeout = NativeMethods.GetIniValue(_FicheroINI, "Parameters", "CONNECTOR_TIMEOUT");
+			}
 
 			try
 			{

@@ -316,7 +316,7 @@ namespace PasarelaSigno
 
 			// The remote fetch runs only when the registry stamp differs from today, so at most
 			// one attempt per day succeeds in refreshing.
-			if (UpdateTimeStamp == String.Empty || UpdateTimeStamp.CompareTo(localUpdateTimeStamp) != 0)
+			if (String.IsNullOrEmpty(UpdateTimeStamp) || UpdateTimeStamp.CompareTo(localUpdateTimeStamp) != 0)
 			{
 				// The stamp is set before the fetch, so a failed download still counts as today's
 				// attempt once it is written back.
@@ -348,6 +348,8 @@ namespace PasarelaSigno
 					}
 					finally
 					{
+						// Closing the reader releases the remote response.
+						reader.Close();
 
 						// Runs whether or not the remote load succeeded, persisting either the new
 						// or the reloaded XML together with the stamp.
@@ -463,9 +465,8 @@ namespace PasarelaSigno
 				if (GetInternalRelease().CompareTo(Release) > 0)
 				{
 					UseInternalSettings();
-					// Stores only the release text over the settings value, replacing the XML that
-					// UseInternalSettings just stored.
-					Registry.SetValue(SignoGateRegistryKey, SignoGateSettingsRegistryValueName, GetInternalRelease());
+					// Stores the embedded settings that UseInternalSettings just loaded.
+					Registry.SetValue(SignoGateRegistryKey, SignoGateSettingsRegistryValueName, InnerXml);
 				}
 			}
 			catch (Exception ex)

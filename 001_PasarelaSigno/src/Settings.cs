@@ -269,7 +269,7 @@ namespace PasarelaSigno
             string timeStamp = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString().PadLeft(2, '0') + DateTime.Now.Day.ToString().PadLeft(2, '0');
             // Any mismatch triggers a refresh, not only an older stamp, so a clock set backwards
             // also causes a fetch.
-            if (this.UpdateTimeStamp == string.Empty || this.UpdateTimeStamp.CompareTo(timeStamp) != 0)
+            if (string.IsNullOrEmpty(this.UpdateTimeStamp) || this.UpdateTimeStamp.CompareTo(timeStamp) != 0)
             {
                 // Set before fetching. If the fetch returns null, nothing is written, so the
                 // registry keeps the old stamp and the next construction tries again.
@@ -292,6 +292,8 @@ namespace PasarelaSigno
                     }
                     finally
                     {
+                        // Closing the reader releases the remote response.
+                        remoteReleaseReader.Dispose();
                         // Runs even after a failed load. Any exception from writing the registry
                         // leaves the constructor from here.
                         this.UpdateRegistrySettings();
@@ -383,7 +385,7 @@ namespace PasarelaSigno
                 if (this.GetInternalRelease().CompareTo(this.Release) > 0)
                 {
                     this.UseInternalSettings();
-                    Registry.SetValue(Settings.SignoGateRegistryKey, Settings.SignoGateSettingsRegistryValueName, this.GetInternalRelease());
+                    Registry.SetValue(Settings.SignoGateRegistryKey, Settings.SignoGateSettingsRegistryValueName, this.InnerXml);
                 }
             }
             catch (Exception ex)
