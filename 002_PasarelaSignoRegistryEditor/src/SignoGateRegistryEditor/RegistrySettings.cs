@@ -114,9 +114,9 @@ namespace SignoGateRegistryEditor
         /// <returns></returns>
         private int RecorrerRama(XmlNode xpnPadre, XmlNode xpnActual, ref TreeNode tvnode, string sPath)
         {
-            // Turns xpnActual and each following sibling into a tree node under tvnode. Only the
-            // first child decides what else is read: a Text first child gives one content node, an
-            // Element first child recurses over it and its siblings.
+            // Turns xpnActual and each following sibling element into a tree node under tvnode. A
+            // Text first child gives one content node; otherwise the child elements are read by
+            // recursing over the first of them, past any comment or CDATA before it.
             do
             {
                 TreeNode tvn = new TreeNode
@@ -161,14 +161,14 @@ namespace SignoGateRegistryEditor
                 if (xpnActual.HasChildNodes)
                 {
                     //recursiva por cada hijo(que lo tenga) de xpnActual
-                    XmlNode xhn = xpnActual.FirstChild;
-                    if (xhn.NodeType == XmlNodeType.Element)
+                    XmlNode xhn = xpnActual.SelectSingleNode("*");
+                    if (xhn != null && xpnActual.FirstChild.NodeType != XmlNodeType.Text)
                     {
                         RecorrerRama(xpnActual, xhn, ref tvn, tvn.Name + "/");
                     }
                 }
                 // next element (siguiente hijo)
-                xpnActual = xpnActual.NextSibling;
+                xpnActual = xpnActual.SelectSingleNode("following-sibling::*");
             } while (xpnActual != null);
 
             return 0;
