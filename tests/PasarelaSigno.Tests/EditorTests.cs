@@ -116,6 +116,25 @@ namespace PasarelaSigno.Tests
         }
 
         [Fact]
+        public void CommentsInTheSettingsKeepTheElementsAroundThem()
+        {
+            using (var gateway = new Gateway(false))
+            {
+                Registry.SetValue(Gateway.Key, "Settings", gateway.ExampleSettings()
+                    .Replace("<config id=\"N0001\">", "<config id=\"N0001\"><!-- oficina -->")
+                    .Replace("</meta>", "</meta><!-- registro -->"));
+                using (var editor = new Editor())
+                {
+                    Assert.Empty(editor.Messages);
+                    Assert.Equal("CONTENIDO: 1", editor.Node("config", "meta", "release").Nodes[0].Text);
+
+                    editor.Field<Button>("cmdGenerarXML").PerformClick();
+                    Assert.Contains("<level>debug</level>", Gateway.Stored("Settings"));
+                }
+            }
+        }
+
+        [Fact]
         public void WithoutSettingsValueShowsAnErrorAndExits()
         {
             using (new Gateway(false))

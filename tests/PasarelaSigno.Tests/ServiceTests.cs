@@ -1,4 +1,7 @@
 using System.IO;
+using System.Xml.Linq;
+using PasarelaSigno.Documents;
+using PasarelaSigno.Proxies;
 using Xunit;
 
 namespace PasarelaSigno.Tests
@@ -26,8 +29,10 @@ namespace PasarelaSigno.Tests
         {
             using (var gateway = new Gateway())
             {
-                string response = new Service().Run(File.ReadAllText(Gateway.Example("request-indices.xml")));
+                string request = File.ReadAllText(Gateway.Example("request-indices.xml")).Replace("<request ", "<request id=\"R1\" ");
+                string response = new Service().Run(request);
 
+                Assert.Equal("R1", (string)XDocument.Parse(response).Root.Attribute("id"));
                 Assert.Equal("INDICES", Gateway.Value(response, "SERVICIO"));
                 Assert.Equal("CUV-HEAD-01", Gateway.Value(response, "CUV"));
                 Assert.Equal(Gateway.Issuer, Gateway.Value(response, "EMISOR"));
@@ -46,6 +51,26 @@ namespace PasarelaSigno.Tests
                 Assert.Equal("CUV-GEP-01", Gateway.Value(response, "CUV"));
                 Assert.Equal("INSERCION_PODERES", Gateway.Value(response, "DOCUMENTO"));
             }
+        }
+
+        [Fact]
+        public void RemoteProxiesBuiltTogetherKeepTheirOwnDocumentPaths()
+        {
+            using (new Gateway())
+            {
+                string request = File.ReadAllText(Gateway.Example("request-indices.xml")).Replace("<cuv>CUV-HEAD-01</cuv>", "");
+                var indices = new IndicesRemoteServiceProxy { ServiceSettings = new Settings(Gateway.Issuer), Request = new Request(request), Id = "IndicesRemoteService" };
+                new AcafeRemoteServiceProxy();
+
+                Assert.Equal("CUV-IND-01", Gateway.Value(indices.GetResponse().OuterXml, "CUV"));
+            }
+        }
+
+        [Fact]
+        public void ExceptionsShowTheirMessageAndTheirOwnReason()
+        {
+            Assert.Equal("Dato (Input is not valid.)", new PasarelaSignoBadInputException("Dato", new IOException()).ToString());
+            Assert.EndsWith("(Service is not recognized.)", new PasarelaSignoBadServiceException().ToString());
         }
 
         [Fact]
