@@ -25,8 +25,8 @@ namespace PasarelaSigno
         /// <summary>
         /// Environment variables in these paths are expanded only when regsvcs is started.
         /// </summary>
-        private const string VProgramaRegsvcs64 = @"%WINDIR%\Microsoft.NET\Framework64\v4.0.30319\regsvcs.exe";
-        private const string VProgramaRegsvcs = @"%WINDIR%\Microsoft.NET\Framework\v4.0.30319\regsvcs.exe";
+        private const string ProgramaRegsvcs64 = @"%WINDIR%\Microsoft.NET\Framework64\v4.0.30319\regsvcs.exe";
+        private const string ProgramaRegsvcs32 = @"%WINDIR%\Microsoft.NET\Framework\v4.0.30319\regsvcs.exe";
         private const string OutputFile = "SignoGate.Install.log";
         /// <summary>
         /// Each entry is expanded separately before it is passed to regsvcs.
@@ -35,7 +35,7 @@ namespace PasarelaSigno
         private static string ProgramaRegsvcs
         {
             // On a 64-bit OS the Framework64 regsvcs is used, otherwise the 32-bit one.
-            get { return Environment.Is64BitOperatingSystem ? VProgramaRegsvcs64 : VProgramaRegsvcs; }
+            get { return Environment.Is64BitOperatingSystem ? ProgramaRegsvcs64 : ProgramaRegsvcs32; }
         }
 
         /// <summary>

@@ -19,11 +19,7 @@ namespace PasarelaSigno
         /// <summary>
         /// Registry key for the different Platform Configuration Settings 
         /// </summary>
-        const string VSignoGateRegistryKey = "HKEY_CURRENT_USER\\Software\\QUAVIFEN\\PasarelaSigno";
-        private static string SignoGateRegistryKey
-        {
-            get { return Settings.VSignoGateRegistryKey; }
-        }
+        const string SignoGateRegistryKey = "HKEY_CURRENT_USER\\Software\\QUAVIFEN\\PasarelaSigno";
         const string SignoGateSettingsRegistryValueName = "Settings";
         const string SignoGateSettingsTimeStampName = "TimeStamp";
         const string SignoGateSettingsUrlUpdateName = "URLConfig";

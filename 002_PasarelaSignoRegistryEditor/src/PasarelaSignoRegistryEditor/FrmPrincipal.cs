@@ -15,7 +15,7 @@ namespace PasarelaSignoRegistryEditor
         /// <summary>
         /// Same key as in RegistrySettings; keep both in step.
         /// </summary>
-        private const string VSignoGateRegistryKey = @"HKEY_CURRENT_USER\Software\QUAVIFEN\PasarelaSigno";
+        private const string SignoGateRegistryKey = @"HKEY_CURRENT_USER\Software\QUAVIFEN\PasarelaSigno";
         private RegistrySettings sa;
         private enum ETipoMant { Att, Val, Ava, Mel, Aat, Ael };
         /// <summary>
@@ -28,13 +28,6 @@ namespace PasarelaSignoRegistryEditor
         public FrmPrincipal()
         {
             InitializeComponent();
-        }
-        private static string SignoGateRegistryKey
-        {
-            get
-            {
-                return VSignoGateRegistryKey;
-            }
         }
         private void frmPrincipal_Load(object sender, EventArgs e)
         {

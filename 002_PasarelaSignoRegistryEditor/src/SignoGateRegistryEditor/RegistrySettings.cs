@@ -16,7 +16,7 @@ namespace SignoGateRegistryEditor
         #region ***** Constants *****
 
         // Editor Registry SignoGate path.
-        private const string VSignoGateRegistryKey = @"HKEY_CURRENT_USER\Software\QUAVIFEN\PasarelaSigno";
+        private const string SignoGateRegistryKey = @"HKEY_CURRENT_USER\Software\QUAVIFEN\PasarelaSigno";
 
         // Registry Default encoding.
         public const string DefaultEncoding = "ISO-8859-1";
@@ -38,14 +38,6 @@ namespace SignoGateRegistryEditor
         #region ********* Registry Settings Keys *******
         // <summary>Registry value name where the settings are stored as an XmlDocument.</summary>
         private const string SignoGateSettingsRegistryValueName = "Settings";
-
-        private static string SignoGateRegistryKey
-        {
-            get
-            {
-                return VSignoGateRegistryKey;
-            }
-        }
         #endregion --- Registry Settings Keys ---
 
         #region ***** Registry Traverse/Read Methods *****
