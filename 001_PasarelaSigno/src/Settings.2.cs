@@ -31,7 +31,7 @@ namespace PasarelaSigno
 		private const string ReleaseXPath = "/sg:settings/sg:config[@id='{0}']/sg:meta/sg:release";
 		private const string LogFileNameXPath = "/sg:settings/sg:config[@id='{0}']/sg:log/sg:filename";
 		private const string LogLevelXPath = "/sg:settings/sg:config[@id='{0}']/sg:log/sg:level";
-		private const string AttachmentsPathPath = "/sg:settings/sg:config[@id='{0}']/sg:attachments/sg:path";
+		private const string AttachmentsPathXPath = "/sg:settings/sg:config[@id='{0}']/sg:attachments/sg:path";
 		private const string ConnectionProxyXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxy";
 		private const string ConnectionProxyUserXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxyuser";
 		private const string ConnectionProxyPassXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxypass";
@@ -113,7 +113,7 @@ namespace PasarelaSigno
 		{
 			get
 			{
-				string path = String.Format(AttachmentsPathPath, CodigoCatastro);
+				string path = String.Format(AttachmentsPathXPath, CodigoCatastro);
 				XmlNode node = GetNode(path);
 
 				if (node == null) return null;
@@ -122,7 +122,7 @@ namespace PasarelaSigno
 			}
 			set
 			{
-				string path = String.Format(AttachmentsPathPath, CodigoCatastro);
+				string path = String.Format(AttachmentsPathXPath, CodigoCatastro);
 				XmlNode node = GetNode(path);
 				node.InnerText = value;
 			}
@@ -610,9 +610,9 @@ namespace PasarelaSigno
 			return null;
 		}
 		/// <summary>
-		/// Despite the name, returns whatever parameter is named, or null if it is absent.
+		/// Returns the named parameter of the named proxy, or null if it is absent.
 		/// </summary>
-		public string GetProxyIp(string ProxyName, string ProxyParameter)
+		public string GetProxyParameter(string ProxyName, string ProxyParameter)
 		{
 
 			string path = String.Format(ProxyXPath, CodigoCatastro, ProxyName, ProxyParameter);

@@ -37,7 +37,7 @@ namespace PasarelaSigno
         const string ReleaseXPath = "/sg:settings/sg:config[@id='{0}']/sg:meta/sg:release";
         const string LogFileNameXPath = "/sg:settings/sg:config[@id='{0}']/sg:log/sg:filename";
         const string LogLevelXPath = "/sg:settings/sg:config[@id='{0}']/sg:log/sg:level";
-        const string AttachmentsPathPath = "/sg:settings/sg:config[@id='{0}']/sg:attachments/sg:path";
+        const string AttachmentsPathXPath = "/sg:settings/sg:config[@id='{0}']/sg:attachments/sg:path";
         const string ConnectionProxyXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxy";
         const string ConnectionProxyUserXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxyuser";
         const string ConnectionProxyPassXPath = "/sg:settings/sg:config[@id='{0}']/sg:connection/sg:proxypass";
@@ -93,13 +93,13 @@ namespace PasarelaSigno
         {
             get
             {
-                string xpathQuery = string.Format(AttachmentsPathPath, CodigoCatastro);
+                string xpathQuery = string.Format(AttachmentsPathXPath, CodigoCatastro);
                 XmlNode attachmentsPathNode = this.GetNode(xpathQuery);
                 return attachmentsPathNode?.InnerText;
             }
             set
             {
-                string xpathQuery = string.Format(AttachmentsPathPath, CodigoCatastro);
+                string xpathQuery = string.Format(AttachmentsPathXPath, CodigoCatastro);
                 this.GetNode(xpathQuery).InnerText = value;
             }
 
@@ -499,7 +499,7 @@ namespace PasarelaSigno
         /// Returns the text of the named parameter of the named proxy, or null when either is
         /// absent.
         /// </summary>
-        public string GetProxyIp(string proxyName, string proxyParameter)
+        public string GetProxyParameter(string proxyName, string proxyParameter)
         {
             string xpathQuery = string.Format(ProxyXPath, CodigoCatastro, proxyName, proxyParameter);
             var node = this.GetNode(xpathQuery);

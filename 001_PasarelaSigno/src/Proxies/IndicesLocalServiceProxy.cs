@@ -54,8 +54,8 @@ namespace PasarelaSigno.Proxies
         /// This method construct the documents section of the request XML based on the array of paths
         /// given with the original request
         /// </summary>
-        /// <param name="_Pet">original Request document</param>
-        private void CreateDocumentXML(Request _Pet)
+        /// <param name="request">original Request document</param>
+        private void CreateDocumentXML(Request request)
         {
 #if (DEBUG)
             Logger.LogDebug("-> CreateDocumentXML {");
@@ -69,7 +69,7 @@ namespace PasarelaSigno.Proxies
             try
             {
                 // If not exist, create it
-                xmlDocNodeList = _Pet.SelectNodes(DocPath, xmlNsManager);
+                xmlDocNodeList = request.SelectNodes(DocPath, xmlNsManager);
                 if (xmlDocNodeList.Count == 0)
                 {
                     // Create the fragment where the new nodes will plug
@@ -77,7 +77,7 @@ namespace PasarelaSigno.Proxies
 
                     // Construct the new documents section
                     docPars = "<documents>";
-                    foreach (string element in _Pet.Documents)
+                    foreach (string element in request.Documents)
                     {
                         try
                         {
@@ -108,7 +108,7 @@ namespace PasarelaSigno.Proxies
                     XmlNode requestBody = Request.DocumentElement.SelectSingleNode(DataPath, xmlNsManager);
                     // Write just after last node in the body element, the new constructed node
                     requestBody.InsertAfter(newDocs, requestBody.LastChild);
-                    _Pet.InnerXml = _Pet.InnerXml.Replace("<documents xmlns=\"\">", "<documents>");
+                    request.InnerXml = request.InnerXml.Replace("<documents xmlns=\"\">", "<documents>");
                 }
             }
             catch (Exception eError)

@@ -62,7 +62,7 @@ namespace PasarelaSignoRegistryEditor
             this.cmdGenerarXML.TabIndex = 5;
             this.cmdGenerarXML.Text = "Guardar";
             this.cmdGenerarXML.UseVisualStyleBackColor = true;
-            this.cmdGenerarXML.Click += new System.EventHandler(this.button1_Click);
+            this.cmdGenerarXML.Click += new System.EventHandler(this.cmdGenerarXML_Click);
             // 
             // msContext
             // 
@@ -146,7 +146,7 @@ namespace PasarelaSignoRegistryEditor
             this.btInit.TabIndex = 15;
             this.btInit.Text = "Inicializar";
             this.btInit.UseVisualStyleBackColor = true;
-            this.btInit.Click += new System.EventHandler(this.button1_Click_1);
+            this.btInit.Click += new System.EventHandler(this.btInit_Click);
             // 
             // FrmPrincipal
             // 

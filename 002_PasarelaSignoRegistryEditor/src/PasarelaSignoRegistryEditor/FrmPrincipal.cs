@@ -16,7 +16,7 @@ namespace PasarelaSignoRegistryEditor
         /// Same key as in RegistrySettings; keep both in step.
         /// </summary>
         private const string SignoGateRegistryKey = @"HKEY_CURRENT_USER\Software\QUAVIFEN\PasarelaSigno";
-        private RegistrySettings sa;
+        private RegistrySettings registrySettings;
         private enum ETipoMant { Att, Val, Ava, Mel, Aat, Ael };
         /// <summary>
         /// Holds an ETipoMant value set when the edit panel opens and read by cmdGuardar_Click: Att
@@ -41,9 +41,9 @@ namespace PasarelaSignoRegistryEditor
         {
             try
             {
-                // A fresh document is read on each refresh; the tree, not sa, is what gets saved.
-                sa = new RegistrySettings();
-                sa.CargarArbol(tvRegistry);
+                // A fresh document is read on each refresh; the tree, not registrySettings, is what gets saved.
+                registrySettings = new RegistrySettings();
+                registrySettings.CargarArbol(tvRegistry);
                 tvRegistry.ExpandAll();
                 tvRegistry.SelectedNode = tvRegistry.Nodes[0];
 
@@ -68,16 +68,16 @@ namespace PasarelaSignoRegistryEditor
 
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void cmdGenerarXML_Click(object sender, EventArgs e)
         {
             string filePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\temp.xml";
             // The save uses only the tree nodes passed below; this new instance still reads the
             // registry and may show its own error box.
-            RegistrySettings sadset = new RegistrySettings();
-            sadset.ConvertTreeView2Xml(tvRegistry.Nodes);
+            RegistrySettings savedSettings = new RegistrySettings();
+            savedSettings.ConvertTreeView2Xml(tvRegistry.Nodes);
             // ActRegistryKey parses the file before storing it; an unparsable file leaves the
             // registry value unchanged.
-            int iRes = sadset.ActRegistryKey(filePath);
+            int iRes = savedSettings.ActRegistryKey(filePath);
             if (iRes == 0)
                 MessageBox.Show("Se ha actualizado la clave del registro correctamente.\nSe ha creado un fichero xml con la copia de la clave de registro: " + filePath);
 
@@ -379,7 +379,7 @@ namespace PasarelaSignoRegistryEditor
         /// <summary>
         /// Inicializa la marca de tiempo de la configuracion en el registro
         /// </summary>
-        private void button1_Click_1(object sender, EventArgs e)
+        private void btInit_Click(object sender, EventArgs e)
         {
             // Only TimeStamp is reset to an empty string; the Settings value is untouched.
             Registry.SetValue(SignoGateRegistryKey, SignoGateSettingsTimeStampName, string.Empty);

@@ -79,12 +79,12 @@ namespace SignoGateRegistryEditor
         {
             try
             {
-                XmlDocument sad = new XmlDocument();
+                XmlDocument savedDocument = new XmlDocument();
                 // Parsing first means a malformed file throws before SetValue, leaving the
                 // registry value as it was.
-                sad.Load(filePath);
+                savedDocument.Load(filePath);
 
-                Registry.SetValue(SignoGateRegistryKey, SignoGateSettingsRegistryValueName, sad.InnerXml);
+                Registry.SetValue(SignoGateRegistryKey, SignoGateSettingsRegistryValueName, savedDocument.InnerXml);
 
                 return 0;
             }
@@ -193,7 +193,7 @@ namespace SignoGateRegistryEditor
         public void ConvertTreeView2Xml(TreeNodeCollection tnActual)
         {
             Encoding encoding = null;
-            // Must match the path button1_Click in FrmPrincipal reads back.
+            // Must match the path cmdGenerarXML_Click in FrmPrincipal reads back.
             string filePath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\temp.xml";
 
             try
