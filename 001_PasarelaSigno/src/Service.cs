@@ -149,7 +149,7 @@ PasarelaWebLayerOk:
         /// </summary>
         /// <param name="request">Object containing all the request details and/or values</param>
         /// <returns>Object containing the response details and/or values</returns>
-        private PasarelaSigno.Documents.Response Run(Request request)
+        private Response Run(Request request)
         {
             return GetResponse(request);
         }
@@ -165,13 +165,13 @@ PasarelaWebLayerOk:
         {
             // On a non-"Ok" outcome only the failure text is returned, otherwise the serialized
             // response. Callers can tell the two apart only by content.
-            PasarelaSigno.Documents.Response response = GetResponse(new PasarelaSigno.Documents.Request(source));
+            Response response = GetResponse(new Request(source));
 
             using (var stringWriter = new StringWriter())
             {
                 try
                 {
-                    if (response.Outcome != "Ok")
+                    if (response.Outcome != Response.OutcomeOk)
                     {
                         return response.FailureReason;
                     }
@@ -205,9 +205,9 @@ PasarelaWebLayerOk:
         /// <param name="request"></param>
         /// <returns></returns>
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
-        private PasarelaSigno.Documents.Response GetResponse(Request request)
+        private Response GetResponse(Request request)
         {
-            PasarelaSigno.Documents.Response response = new PasarelaSigno.Documents.Response();
+            Response response = new Response();
 
             // With no issuer this returns before settings, logging or any proxy are touched.
             // Outcome and FailureReason are not set here.
@@ -260,11 +260,11 @@ PasarelaWebLayerOk:
 
                 response = proxy.GetResponse();
                 // "Ok" is set only when the proxy returned without throwing.
-                response.Outcome = "Ok";
+                response.Outcome = Response.OutcomeOk;
             }
             catch (Exception ex)
             {
-                response.Outcome = "Failed";
+                response.Outcome = Response.OutcomeFailed;
                 // Only the message is kept. For an exception built without a message, this is the
                 // framework default text that names the type.
                 response.FailureReason = ex.Message;
@@ -284,8 +284,8 @@ PasarelaWebLayerOk:
             // from building Settings. Failures inside the try arrive as a Failed outcome instead.
             try
             {
-                PasarelaSigno.Documents.Response response = Run(internalRequest);
-                if (response.Outcome == "Ok")
+                Response response = Run(internalRequest);
+                if (response.Outcome == Response.OutcomeOk)
                 {
                     legacyXmlString = response.Data;
                     Logger.LogDebug("PasarelaWeb response: " + legacyXmlString);
@@ -425,8 +425,7 @@ PasarelaWebLayerOk:
             {
                 // The whole file is read as text. If reading fails, the previous input stays in
                 // place and "-3" is returned.
-                var content = File.ReadAllText(path);
-                internalRequest.Data = content;
+                internalRequest.Data = File.ReadAllText(path);
             }
             catch (Exception exception)
             {

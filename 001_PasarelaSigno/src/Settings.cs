@@ -302,7 +302,6 @@ namespace PasarelaSigno
             {
                 throw new PasarelaWebLocalSettingsNotFoundException(" Registry settings for this call does not exists or cannot be retrieved.");
             }
-            return;
         }
         static void SetInternalSettings(string settingsString)
         {

@@ -63,7 +63,7 @@ namespace PasarelaSigno.Proxies
 
             XmlNodeList xmlDocNodeList; XmlDocumentFragment newDocs; string docPars;
             XmlNamespaceManager xmlNsManager = new XmlNamespaceManager(Request.NameTable);
-            xmlNsManager.AddNamespace(NamespacePrefix, "urn:quavifen:signo:signogate");
+            xmlNsManager.AddNamespace(NamespacePrefix, PwDocument.SignoGateNamespace);
 
             // Create the node with documents inside
             try
@@ -140,7 +140,7 @@ namespace PasarelaSigno.Proxies
 
             XmlNamespaceManager xmlNsManager = new XmlNamespaceManager(Request.NameTable);
             DimeAttachment dmAttach = null;
-            xmlNsManager.AddNamespace(NamespacePrefix, "urn:quavifen:signo:signogate");
+            xmlNsManager.AddNamespace(NamespacePrefix, PwDocument.SignoGateNamespace);
 
             // Load data
             try
@@ -278,16 +278,16 @@ namespace PasarelaSigno.Proxies
                     swFile.Close();
                 }
 
-                XmlNode responseBody = Response.GetNode("//sg:body/sg:data");
+                XmlNode responseBody = Response.GetNode(PwDocument.DataNodeXPath);
 
                 if (responseBody == null)
                 {
-                    XmlNode responseBodyParent = Response.GetNode("//sg:body");
+                    XmlNode responseBodyParent = Response.GetNode(PwDocument.BodyNodeXPath);
 
                     if (responseBodyParent == null)
-                        responseBodyParent = Response.DocumentElement.AppendChild(Response.CreateElement("body", "urn:quavifen:signo:signogate"));
+                        responseBodyParent = Response.DocumentElement.AppendChild(Response.CreateElement("body", PwDocument.SignoGateNamespace));
 
-                    responseBody = responseBodyParent.AppendChild(Response.CreateElement("data", "urn:quavifen:signo:signogate"));
+                    responseBody = responseBodyParent.AppendChild(Response.CreateElement("data", PwDocument.SignoGateNamespace));
                 }
 
                 responseBody.AppendChild(Response.ImportNode(responseData, true));

@@ -56,8 +56,7 @@ namespace PasarelaSigno.Proxies
 
         public string GetWebProxyParameter()
         {
-            String route = ServiceSettings.ConnectionProxy;
-            return route;
+            return ServiceSettings.ConnectionProxy;
         }
     }
 }

@@ -97,16 +97,16 @@ namespace PasarelaSigno.Proxies
             dispatcher.SERVICE_DISPATCHERValue = dispatcherData;
             Logger.LogDebug("Begin service");
             XmlElement responseData = dispatcher.process(data.DocumentElement, dispatcherData);
-            XmlNode responseBody = Response.GetNode("//sg:body/sg:data");
+            XmlNode responseBody = Response.GetNode(PwDocument.DataNodeXPath);
 
             if (responseBody == null)
             {
-                XmlNode responseBodyParent = Response.GetNode("//sg:body");
+                XmlNode responseBodyParent = Response.GetNode(PwDocument.BodyNodeXPath);
 
                 if (responseBodyParent == null)
-                    responseBodyParent = Response.DocumentElement.AppendChild(Response.CreateElement("body", "urn:quavifen:signo:signogate"));
+                    responseBodyParent = Response.DocumentElement.AppendChild(Response.CreateElement("body", PwDocument.SignoGateNamespace));
 
-                responseBody = responseBodyParent.AppendChild(Response.CreateElement("data", "urn:quavifen:signo:signogate"));
+                responseBody = responseBodyParent.AppendChild(Response.CreateElement("data", PwDocument.SignoGateNamespace));
             }
 
             responseBody.AppendChild(Response.ImportNode(responseData, true));

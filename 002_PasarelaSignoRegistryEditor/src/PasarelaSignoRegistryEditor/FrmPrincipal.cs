@@ -23,7 +23,7 @@ namespace PasarelaSignoRegistryEditor
         /// by ModificarAtributo, Val by ModificarValor, Aat by msContext_AddAtributo, Ava by
         /// msContext_AddValue, Mel by msContext_ModificarElemento, Ael by msContext_AddElement.
         /// </summary>
-        private int tipoMant;
+        private ETipoMant tipoMant;
 
         public FrmPrincipal()
         {
@@ -144,7 +144,7 @@ namespace PasarelaSignoRegistryEditor
             // MostrarMant shows both fields, so the unused one must be hidden after it.
             txtValor.Visible = false;
             lbValor.Visible = false;
-            tipoMant = (int)ETipoMant.Ael;
+            tipoMant = ETipoMant.Ael;
         }
 
         private void msContext_AddValue(object sender, EventArgs e)
@@ -163,7 +163,7 @@ namespace PasarelaSignoRegistryEditor
                 MostrarMant();
                 txtNombre.Visible = false;
                 lbNombre.Visible = false;
-                tipoMant = (int)ETipoMant.Ava;
+                tipoMant = ETipoMant.Ava;
             }
             else
             {
@@ -175,7 +175,7 @@ namespace PasarelaSignoRegistryEditor
         {
 
             MostrarMant();
-            tipoMant = (int)ETipoMant.Aat;
+            tipoMant = ETipoMant.Aat;
         }
 
 
@@ -190,7 +190,7 @@ namespace PasarelaSignoRegistryEditor
             MostrarMant();
             txtValor.Visible = false;
             lbValor.Visible = false;
-            tipoMant = (int)ETipoMant.Mel;
+            tipoMant = ETipoMant.Mel;
         }
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace PasarelaSignoRegistryEditor
         private void ModificarAtributo()
         {
             MostrarMant();
-            tipoMant = (int)ETipoMant.Att;
+            tipoMant = ETipoMant.Att;
 
             txtNombre.Text = tvRegistry.SelectedNode.Name;
             // Drops the 10-character PropertyTag: "ATRIBUTO: 7" gives 7.
@@ -299,7 +299,7 @@ namespace PasarelaSignoRegistryEditor
             MostrarMant();
             txtNombre.Visible = false;
             lbNombre.Visible = false;
-            tipoMant = (int)ETipoMant.Val;
+            tipoMant = ETipoMant.Val;
 
             txtValor.Text = tvRegistry.SelectedNode.Text.Substring(RegistrySettings.ValueTag.Length);
         }
@@ -321,18 +321,18 @@ namespace PasarelaSignoRegistryEditor
             {
                 // In the checked cases an empty name or value discards the edit silently; the
                 // panel closes either way at OcultarMant.
-                case (int)ETipoMant.Att: //Modificar
+                case ETipoMant.Att: //Modificar
                     if (!string.IsNullOrEmpty(txtNombre.Text) && !string.IsNullOrEmpty(txtValor.Text))
                     {
                         tvRegistry.SelectedNode.Name = txtNombre.Text;
                         tvRegistry.SelectedNode.Text = RegistrySettings.PropertyTag + txtValor.Text;
                     }
                     break;
-                case (int)ETipoMant.Val:
+                case ETipoMant.Val:
                     // Content may be set to empty, which saves as an element with no text.
                     tvRegistry.SelectedNode.Text = RegistrySettings.ValueTag + txtValor.Text;
                     break;
-                case (int)ETipoMant.Aat: //Añadir
+                case ETipoMant.Aat: //Añadir
                     if (!string.IsNullOrEmpty(txtNombre.Text) && !string.IsNullOrEmpty(txtValor.Text))
                     {
                         // Insert at index 0 keeps attributes ahead of content and child elements,
@@ -340,14 +340,14 @@ namespace PasarelaSignoRegistryEditor
                         tvRegistry.SelectedNode.Nodes.Insert(0, txtNombre.Text, RegistrySettings.PropertyTag + txtValor.Text);
                     }
                     break;
-                case (int)ETipoMant.Mel:
+                case ETipoMant.Mel:
                     if (!string.IsNullOrEmpty(txtNombre.Text))//que no este vacio el campo
                     {
                         tvRegistry.SelectedNode.Name = txtNombre.Text;
                         tvRegistry.SelectedNode.Text = txtNombre.Text;
                     }
                     break;
-                case (int)ETipoMant.Ava:
+                case ETipoMant.Ava:
                     if (!string.IsNullOrEmpty(txtValor.Text))
                     {
                         // Added with an empty Name; the writer reads only the text of content
@@ -355,7 +355,7 @@ namespace PasarelaSignoRegistryEditor
                         tvRegistry.SelectedNode.Nodes.Add(RegistrySettings.ValueTag + txtValor.Text);
                     }
                     break;
-                case (int)ETipoMant.Ael:
+                case ETipoMant.Ael:
                     if (!string.IsNullOrEmpty(txtNombre.Text))
                     {
                         // The new element has no children and saves as an empty element.
