@@ -9,9 +9,6 @@ namespace PasarelaSigno.Proxies
     /// </summary>
     internal abstract class Proxy
     {
-        private const string ProxyParameterXPath =
-            @"/sg:settings/sg:config[@id='{2}']/sg:proxies/sg:proxy[@id='{0}']/sg:parameters/sg:parameter[@name='{1}']";
-
         public string Id;
         public Settings ServiceSettings;
         public Request Request;
@@ -45,13 +42,7 @@ namespace PasarelaSigno.Proxies
 
         public string GetProxyParameter(string parameterId)
         {
-            string xpath = string.Format(ProxyParameterXPath, Id, parameterId, ServiceSettings.CodigoCatastro);
-            var parameter = ServiceSettings.GetNode(xpath);
-
-            if (parameter != null)
-                return parameter.InnerText;
-            else
-                return null;
+            return ServiceSettings.GetProxyParameter(Id, parameterId);
         }
 
         public string GetWebProxyParameter()
